@@ -145,3 +145,19 @@ public class Skidmarks : MonoBehaviour
 	{
 	}
 }
+
+/// <summary>
+/// One section of a skid-mark strip: the point, its edges and the index of the mark before it
+/// (-1 for a strip's first mark).
+/// </summary>
+[Serializable]
+public class markSection
+{
+	public Vector3 pos;
+	public Vector3 normal;
+	public Vector4 tangent;
+	public Vector3 posl;
+	public Vector3 posr;
+	public float intensity;
+	public int lastIndex;
+}
