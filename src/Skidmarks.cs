@@ -59,8 +59,8 @@ public class Skidmarks : MonoBehaviour
 			if (lastMark.lastIndex == -1)
 			{
 				lastMark.tangent = mark.tangent;
-				lastMark.posl = mark.pos + ((extentDir * width) * 0.5f);
-				lastMark.posr = mark.pos - ((extentDir * width) * 0.5f);
+				lastMark.posl = lastMark.pos + ((extentDir * width) * 0.5f);
+				lastMark.posr = lastMark.pos - ((extentDir * width) * 0.5f);
 			}
 		}
 		numMarks++;
