@@ -53,8 +53,9 @@ public class TouchSteeringJS1 : MonoBehaviour
 								{
 									// fingId identifies the grabbing finger in later frames.
 									fingId = Input.GetTouch(i).fingerId;
+									touchInput = Input.GetTouch(i);
 									wheelBeingHeld = true;
-									wheelTempAngle = Vector2.Angle(Vector2.up, new Vector2(Input.GetTouch(fingId).position.x, Screen.height - Input.GetTouch(fingId).position.y) - wheelCenter);
+									wheelTempAngle = Vector2.Angle(Vector2.up, new Vector2(Input.GetTouch(i).position.x, Screen.height - Input.GetTouch(i).position.y) - wheelCenter);
                                     if (!Mathf.Approximately(0, wheelAngle))
                                     {
                                         float returnStep = wheelFreeSpeed * Time.deltaTime;
@@ -97,13 +98,18 @@ public class TouchSteeringJS1 : MonoBehaviour
 		}
 		else
 		{
-			if (Input.GetTouch(fingId).phase == TouchPhase.Ended && wheelBeingHeld)
+			// The touches shift down when an earlier finger lifts, so the held finger is found by
+			// its id.
+			for (int i = 0; i < Input.touchCount; i++)
+				if (Input.GetTouch(i).fingerId == fingId)
+					touchInput = Input.GetTouch(i);
+			if (touchInput.phase == TouchPhase.Ended && wheelBeingHeld)
 			{
 				wheelBeingHeld = false;
 				return;
 			}
 			var p = new Vector2();
-			p = new Vector2(Input.GetTouch(fingId).position.x, Screen.height - Input.GetTouch(fingId).position.y);
+			p = new Vector2(touchInput.position.x, Screen.height - touchInput.position.y);
 			float a = Vector2.Angle(Vector2.up, p - wheelCenter);
 			if (Vector2.Distance(p, wheelCenter) > 20f)
 				if (p.x > wheelCenter.x)
@@ -117,11 +123,11 @@ public class TouchSteeringJS1 : MonoBehaviour
 			else if (wheelAngle < -maximumAngle)
 				wheelAngle = -maximumAngle;
 			wheelTempAngle = a;
-			if (Input.GetTouch(fingId).phase == TouchPhase.Ended)
+			if (touchInput.phase == TouchPhase.Ended)
 				wheelBeingHeld = false;
 		}
 		if (wheelBeingHeld)
-			if (Input.GetTouch(fingId).phase == TouchPhase.Ended)
+			if (touchInput.phase == TouchPhase.Ended)
 			{
 				wheelBeingHeld = false;
 				return;

@@ -44,9 +44,9 @@ public class SteeringTests
 		return wheel;
 	}
 
-	private static void TouchFrame(TouchSteeringJS1 wheel, float x, float y, TouchPhase phase)
+	private static void TouchFrame(TouchSteeringJS1 wheel, float x, float y, TouchPhase phase, int fingerId = 0)
 	{
-		Input.touches = new[] { new Touch { fingerId = 0, position = new Vector2(x, y), phase = phase } };
+		Input.touches = new[] { new Touch { fingerId = fingerId, position = new Vector2(x, y), phase = phase } };
 		wheel.Update();
 	}
 
@@ -117,6 +117,12 @@ public class SteeringTests
 		Assert.Equal(-0.18f, PlayerPrefs.GetFloat("SteeringInput"), 4);
 		wheel.OnGUI();
 		AssertDrawn(new Rect(15, 385, 200, 200), 90);
+		// Finger 1 holds the wheel; when finger 0 lifts, finger 1 becomes touch 0.
+		wheel = Touch(200);
+		Input.touches = new[] { new Touch { fingerId = 0, position = new Vector2(400, 300) }, new Touch { fingerId = 1, position = new Vector2(115, 200), phase = TouchPhase.Began } };
+		wheel.Update();
+		TouchFrame(wheel, 200, 115, TouchPhase.Moved, 1);
+		Assert.Equal(-90, wheel.GetAngle(), 4);
 	}
 
 	[Fact]
