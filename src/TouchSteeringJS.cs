@@ -71,9 +71,8 @@ public class TouchSteeringJS : MonoBehaviour
 				if (Mathf.Abs(d) > Mathf.Abs(wheelAngle))
 				{
 					wheelAngle = 0;
-					return;
 				}
-				if (wheelAngle > 0)
+				else if (wheelAngle > 0)
 					wheelAngle -= d;
 				else
 					wheelAngle += d;

@@ -56,17 +56,6 @@ public class TouchSteeringJS1 : MonoBehaviour
 									touchInput = Input.GetTouch(i);
 									wheelBeingHeld = true;
 									wheelTempAngle = Vector2.Angle(Vector2.up, new Vector2(Input.GetTouch(i).position.x, Screen.height - Input.GetTouch(i).position.y) - wheelCenter);
-                                    if (!Mathf.Approximately(0, wheelAngle))
-                                    {
-                                        float returnStep = wheelFreeSpeed * Time.deltaTime;
-                                        if (Mathf.Abs(returnStep) > Mathf.Abs(wheelAngle))
-                                        {
-                                            wheelAngle = 0;
-                                            return;
-                                        }
-                                        else if (wheelAngle > 0) wheelAngle -= returnStep;
-                                        else wheelAngle += returnStep;
-                                    }
 									break;
 								}
             if (!Mathf.Approximately(0, wheelAngle))
@@ -75,7 +64,6 @@ public class TouchSteeringJS1 : MonoBehaviour
 				if (Mathf.Abs(returnStep) > Mathf.Abs(wheelAngle))
 				{
 					wheelAngle = 0;
-					return;
 				}
                 else if (wheelAngle > 0) wheelAngle -= returnStep;
                 else wheelAngle += returnStep;
@@ -90,7 +78,6 @@ public class TouchSteeringJS1 : MonoBehaviour
 				if (Mathf.Abs(returnStep) > Mathf.Abs(wheelAngle))
 				{
 					wheelAngle = 0;
-					return;
 				}
 				else if (wheelAngle > 0) wheelAngle -= returnStep;
                 else wheelAngle += returnStep;

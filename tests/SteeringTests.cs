@@ -143,15 +143,15 @@ public class SteeringTests
 		TouchFrame(wheel, 200, 115, TouchPhase.Moved);
 		Input.touches = new Touch[0];
 		wheel.Update();
-		Assert.Equal(-60, wheel.GetAngle(), 4);
+		Assert.Equal(-90, wheel.GetAngle(), 4);
 		TouchFrame(wheel, 200, 100, TouchPhase.Moved);
-		Assert.Equal(-30, wheel.GetAngle(), 4);
-		Assert.Equal(-0.06f, PlayerPrefs.GetFloat("SteeringInput"), 4);
+		Assert.Equal(-60, wheel.GetAngle(), 4);
+		Assert.Equal(-0.12f, PlayerPrefs.GetFloat("SteeringInput"), 4);
 		// With controls 1 the wheel still turns, but nothing is stored or drawn.
 		PlayerPrefs.SetInt("controls", 1);
 		TouchFrame(wheel, 115, 200, TouchPhase.Began);
 		TouchFrame(wheel, 200, 115, TouchPhase.Moved);
-		Assert.Equal(-0.06f, PlayerPrefs.GetFloat("SteeringInput"), 4);
+		Assert.Equal(-0.12f, PlayerPrefs.GetFloat("SteeringInput"), 4);
 		wheel.OnGUI();
 		Assert.Empty(GUI.drawn);
 		PlayerPrefs.SetInt("controls", 0);
