@@ -23,11 +23,9 @@ public class Skidmarks : MonoBehaviour
 		skidmarks = new markSection[maxMarks];
 		for (int i = 0; i < maxMarks; i++)
 			skidmarks[i] = new markSection();
-    	{
-			MeshFilter f = (MeshFilter) GetComponent(typeof(MeshFilter)) as MeshFilter;
-			if ((object) f.mesh == (object) null)
-				f.mesh = new Mesh();
-		}
+		MeshFilter f = (MeshFilter) GetComponent(typeof(MeshFilter));
+		if ((object) f.mesh == (object) null)
+			f.mesh = new Mesh();
 	}
 
 	/// <summary>
@@ -40,14 +38,14 @@ public class Skidmarks : MonoBehaviour
 			intensity = 1f;
 		if (intensity < 0)
 			return -1;
-		markSection mark = skidmarks[numMarks  %   maxMarks];
+		markSection mark = skidmarks[numMarks % maxMarks];
 		mark.pos = pos + (normal * groundOffset);
 		mark.normal = normal;
 		mark.intensity = intensity;
 		mark.lastIndex = lastIndex;
 		if (lastIndex != -1)
 		{
-			markSection lastMark = skidmarks[lastIndex  %   maxMarks];
+			markSection lastMark = skidmarks[lastIndex % maxMarks];
 			var connectVec = mark.pos - lastMark.pos;
 			var extentDir = Vector3.Cross(connectVec, normal).normalized;
 			mark.posl = mark.pos + ((extentDir * width) * 0.5f);
@@ -72,7 +70,7 @@ public class Skidmarks : MonoBehaviour
 		if (!updated)
 			return;
 		updated = false;
-		MeshFilter f = (MeshFilter) GetComponent(typeof(MeshFilter)) as MeshFilter;
+		MeshFilter f = (MeshFilter) GetComponent(typeof(MeshFilter));
 		var m = f.mesh;
 		// Clearing first lets a smaller vertex array be assigned without the old triangles
 		// pointing past its end.
@@ -90,13 +88,12 @@ public class Skidmarks : MonoBehaviour
 		var colors = new Color[quadCount * 4];
 		var uvs = new Vector2[quadCount * 4];
 		var triangles = new int[quadCount * 6];
-		var qc = quadCount;
 		quadCount = 0;
 		for (int i = 0; i < numMarks && i < maxMarks; i++)
 			if (skidmarks[i].lastIndex != -1 && skidmarks[i].lastIndex > numMarks - maxMarks)
 			{
 				var mark = skidmarks[i];
-				var lastMark = skidmarks[mark.lastIndex  %   maxMarks];
+				var lastMark = skidmarks[mark.lastIndex % maxMarks];
 				vertices[quadCount * 4 + 0] = lastMark.posl;
 				vertices[quadCount * 4 + 1] = lastMark.posr;
 				vertices[quadCount * 4 + 2] = mark.posl;
@@ -112,7 +109,7 @@ public class Skidmarks : MonoBehaviour
 				// The newer half of the buffer draws at full alpha and the older half fades to
 				// zero. With numMarks 2000 and maxMarks 1024 the ramp runs from 976 to 1488, so a
 				// lastIndex of 1232 gives 0.5.
-				float fadeOut = Mathf.InverseLerp((float) (numMarks - maxMarks), (float) (numMarks - (maxMarks / 2)), (float) mark.lastIndex);
+				float fadeOut = Mathf.InverseLerp(numMarks - maxMarks, numMarks - (maxMarks / 2), mark.lastIndex);
 				colors[quadCount * 4 + 0] = new Color(0, 0, 0, lastMark.intensity * fadeOut);
 				colors[quadCount * 4 + 1] = new Color(0, 0, 0, lastMark.intensity * fadeOut);
 				colors[quadCount * 4 + 2] = new Color(0, 0, 0, mark.intensity * fadeOut);
