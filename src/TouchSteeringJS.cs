@@ -36,8 +36,7 @@ public class TouchSteeringJS : MonoBehaviour
 	{
 		if (wheelBeingHeld)
 		{
-			var p = new Vector2();
-			p = Input.mousePosition;
+			Vector2 p = Input.mousePosition;
 			// Vector2.Angle is unsigned (0 to 180), so the side of the centre the pointer is on
 			// decides the turn direction. Within 20 px of the centre the angle is too jumpy and is
 			// ignored.

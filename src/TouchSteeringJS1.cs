@@ -94,8 +94,7 @@ public class TouchSteeringJS1 : MonoBehaviour
 				wheelBeingHeld = false;
 				return;
 			}
-			var p = new Vector2();
-			p = new Vector2(touchInput.position.x, Screen.height - touchInput.position.y);
+			var p = new Vector2(touchInput.position.x, Screen.height - touchInput.position.y);
 			float a = Vector2.Angle(Vector2.up, p - wheelCenter);
 			if (Vector2.Distance(p, wheelCenter) > 20f)
 				if (p.x > wheelCenter.x)
