@@ -76,9 +76,9 @@ public class TouchSteeringJS : MonoBehaviour
 					wheelAngle += d;
 			}
 		}
-        // Stored as -1..1 and negated, so wheelAngle 250 with maximumAngle 500 stores -0.5. Other
-        // platforms store the keyboard axis instead.
-        if (RuntimePlatform.Android == Application.platform)
+		// Stored as -1..1 and negated, so wheelAngle 250 with maximumAngle 500 stores -0.5. Other
+		// platforms store the keyboard axis instead.
+		if (RuntimePlatform.Android == Application.platform)
 			PlayerPrefs.SetFloat("SteerAngle", -wheelAngle / maximumAngle);
 		else
 			PlayerPrefs.SetFloat("SteerAngle", Input.GetAxis("Horizontal"));

@@ -57,29 +57,29 @@ public class TouchSteeringJS1 : MonoBehaviour
 									wheelTempAngle = Vector2.Angle(Vector2.up, new Vector2(Input.GetTouch(i).position.x, Screen.height - Input.GetTouch(i).position.y) - wheelCenter);
 									break;
 								}
-            if (!Mathf.Approximately(0, wheelAngle))
-            {
-				float returnStep = wheelFreeSpeed * Time.deltaTime;
-				if (Mathf.Abs(returnStep) > Mathf.Abs(wheelAngle))
-				{
-					wheelAngle = 0;
-				}
-                else if (wheelAngle > 0) wheelAngle -= returnStep;
-                else wheelAngle += returnStep;
-			}
-		}
-		else if (Input.touchCount == 0)
-		{
-			wheelBeingHeld = false;
-            if (!Mathf.Approximately(0, wheelAngle))
-            {
+			if (!Mathf.Approximately(0, wheelAngle))
+			{
 				float returnStep = wheelFreeSpeed * Time.deltaTime;
 				if (Mathf.Abs(returnStep) > Mathf.Abs(wheelAngle))
 				{
 					wheelAngle = 0;
 				}
 				else if (wheelAngle > 0) wheelAngle -= returnStep;
-                else wheelAngle += returnStep;
+				else wheelAngle += returnStep;
+			}
+		}
+		else if (Input.touchCount == 0)
+		{
+			wheelBeingHeld = false;
+			if (!Mathf.Approximately(0, wheelAngle))
+			{
+				float returnStep = wheelFreeSpeed * Time.deltaTime;
+				if (Mathf.Abs(returnStep) > Mathf.Abs(wheelAngle))
+				{
+					wheelAngle = 0;
+				}
+				else if (wheelAngle > 0) wheelAngle -= returnStep;
+				else wheelAngle += returnStep;
 			}
 		}
 		else
